@@ -41,9 +41,9 @@ namespace DataAccess
         {
             get
             {
-                // Returns null until ConnectionString has been read once. Each call gives a new,
-                // unopened connection that the caller must dispose.
-                if (connString.Equals(string.Empty))
+                // Reads configuration.ini through ConnectionString on first use. Each call gives a
+                // new, unopened connection that the caller must dispose.
+                if (ConnectionString.Equals(string.Empty))
                 {
                     return null;
                 }
