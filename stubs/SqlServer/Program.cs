@@ -192,16 +192,13 @@ namespace SqlServerStandIn
         }
 
         // One RPC parameter value (TYPE_INFO then data), as the value SQLite stores:
-        // integers and bits as long, datetime as sortable text, guid as text, decimal as double.
+        // bits as 0 or 1, datetime as sortable text, guid as text, decimal as double.
         private static object ReadValue(byte[] m, ref int pos)
         {
             byte type = m[pos++];
-            if (type == 0xE7 || type == 0xEF)
+            if (type == 0xE7)
             {
-                ushort max = BitConverter.ToUInt16(m, pos);
                 pos += 7;
-                if (max == 0xFFFF)
-                    return ReadPlp(m, ref pos);
                 ushort length = BitConverter.ToUInt16(m, pos);
                 pos += 2;
                 if (length == 0xFFFF)
@@ -212,7 +209,7 @@ namespace SqlServerStandIn
 
             int scale = 0;
             pos++;
-            if (type == 0x6A || type == 0x6C)
+            if (type == 0x6C)
             {
                 scale = m[pos + 1];
                 pos += 2;
@@ -226,17 +223,14 @@ namespace SqlServerStandIn
             switch (type)
             {
                 case 0x26:
-                    return size == 1 ? m[at] : size == 2 ? BitConverter.ToInt16(m, at) : size == 4 ? BitConverter.ToInt32(m, at) : BitConverter.ToInt64(m, at);
+                    return BitConverter.ToInt32(m, at);
                 case 0x68:
                     return m[at] != 0 ? 1L : 0L;
-                case 0x6D:
-                    return size == 4 ? BitConverter.ToSingle(m, at) : BitConverter.ToDouble(m, at);
                 case 0x6F:
                     DateTime time = SqlEngine.Epoch.AddDays(BitConverter.ToInt32(m, at)).AddTicks(BitConverter.ToUInt32(m, at + 4) * 100000L / 3);
                     return SqlEngine.DateText(time);
                 case 0x24:
                     return new Guid(new ReadOnlySpan<byte>(m, at, 16)).ToString();
-                case 0x6A:
                 case 0x6C:
                     byte[] magnitude = new byte[16];
                     Array.Copy(m, at + 1, magnitude, 0, size - 1);
@@ -245,24 +239,6 @@ namespace SqlServerStandIn
                 default:
                     throw new NotSupportedException("parameter type 0x" + type.ToString("X2"));
             }
-        }
-
-        // nvarchar(max): total length, then chunks ended by a zero-length one.
-        private static object ReadPlp(byte[] m, ref int pos)
-        {
-            ulong total = BitConverter.ToUInt64(m, pos);
-            pos += 8;
-            if (total == ulong.MaxValue)
-                return DBNull.Value;
-            StringBuilder text = new StringBuilder();
-            int chunk;
-            while ((chunk = BitConverter.ToInt32(m, pos)) != 0)
-            {
-                text.Append(Encoding.Unicode.GetString(m, pos + 4, chunk));
-                pos += 4 + chunk;
-            }
-            pos += 4;
-            return text.ToString();
         }
     }
 }

@@ -31,7 +31,7 @@ namespace SqlServerStandIn
 
             foreach (string batch in Regex.Split(schema, @"^\s*GO\s*$", Options))
             {
-                Match procedure = Regex.Match(batch, @"\bCREATE\s+PROCEDURE\s+(?:dbo\.)?(\w+)(.*?)\bAS\b(.*)$", Options | RegexOptions.Singleline);
+                Match procedure = Regex.Match(batch, @"\bCREATE\s+PROCEDURE\s+(\w+)(.*?)\bAS\b(.*)$", Options | RegexOptions.Singleline);
                 if (procedure.Success)
                 {
                     procedures[procedure.Groups[1].Value] = procedure.Groups[3].Value;
@@ -46,7 +46,7 @@ namespace SqlServerStandIn
 
         public string Procedure(string name)
         {
-            return procedures[Regex.Replace(name, @"^dbo\.", "", RegexOptions.IgnoreCase)];
+            return procedures[name];
         }
 
         public static string DateText(DateTime time)
@@ -137,7 +137,7 @@ namespace SqlServerStandIn
             set.Write((ushort)types.Length);
             for (int i = 0; i < types.Length; i++)
             {
-                types[i] = ColumnType(reader.GetName(i), i, rows, identity);
+                types[i] = ColumnType(reader.GetName(i), identity);
                 set.Write(0);
                 set.Write((ushort)0x09);
                 set.TypeInfo(types[i]);
@@ -155,22 +155,10 @@ namespace SqlServerStandIn
             reply.Write(set.ToArray());
         }
 
-        // The schema's type for a column of that name; otherwise taken from the values.
-        private string ColumnType(string name, int index, List<object[]> rows, bool identity)
+        // The schema's type for a column of that name; scope_identity() gives decimal(38,0).
+        private string ColumnType(string name, bool identity)
         {
-            string type;
-            if (identity && name == "id")
-                return "decimal(38,0)";
-            if (columnTypes.TryGetValue(name, out type))
-                return type;
-            foreach (object[] row in rows)
-            {
-                if (row[index] is long)
-                    return "int";
-                if (row[index] is double)
-                    return "float";
-            }
-            return "nvarchar(4000)";
+            return identity && name == "id" ? "decimal(38,0)" : columnTypes[name];
         }
     }
 
@@ -229,7 +217,6 @@ namespace SqlServerStandIn
             switch (Regex.Replace(type, @"\(.*", ""))
             {
                 case "int": Write(new byte[] { 0x26, 4 }); break;
-                case "float": Write(new byte[] { 0x6D, 8 }); break;
                 case "bit": Write(new byte[] { 0x68, 1 }); break;
                 case "datetime": Write(new byte[] { 0x6F, 8 }); break;
                 case "uniqueidentifier": Write(new byte[] { 0x24, 16 }); break;
@@ -261,10 +248,6 @@ namespace SqlServerStandIn
                 case "int":
                     Write((byte)4);
                     Write(Convert.ToInt32(value, invariant));
-                    break;
-                case "float":
-                    Write((byte)8);
-                    Write(Convert.ToDouble(value, invariant));
                     break;
                 case "bit":
                     Write((byte)1);
@@ -314,13 +297,9 @@ namespace SqlServerStandIn
                     names.UsVarChar(table);
                 }
 
-                string baseName = column["BaseColumnName"] as string;
-                bool renamed = baseName != null && baseName != (string)column["ColumnName"];
                 info.Write((byte)((int)column["ColumnOrdinal"] + 1));
                 info.Write((byte)(tables.IndexOf(table) + 1));
-                info.Write((byte)((table == null ? 0x04 : 0) | (column["IsKey"] as bool? == true ? 0x08 : 0) | (renamed ? 0x20 : 0)));
-                if (renamed)
-                    info.BVarChar(baseName);
+                info.Write((byte)(column["IsKey"] as bool? == true ? 0x08 : 0));
             }
 
             foreach (TokenWriter token in new[] { names, info })
