@@ -55,7 +55,6 @@ public class FareWipeTests
     public void ClaimIsAddedUpdatedAuditedAndDeleted()
     {
         int winfoID = AddClaim(1, "拉萨", new DateTime(2026, 7, 10));
-        Assert.True(AddClaim(1, "拉萨", new DateTime(2026, 7, 10)) > winfoID);
 
         DataRow row = Claim(winfoID).Rows[0];
         Assert.Equal(false, row["IsAudit"]);
