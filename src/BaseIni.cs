@@ -7,7 +7,7 @@ namespace DataAccess
 	{
 		public static string GetConnStr()
 		{
-			ReadIniFile ini = new ReadIniFile(System.Windows.Forms.Application.StartupPath + "\\configuration.ini");
+			ReadIniFile ini = new ReadIniFile(Application.StartupPath + "\\configuration.ini");
 
 			string  Server = ini.IniReadValue("DataBase", "Server");
 			string  UserID = ini.IniReadValue("DataBase", "UserId");
@@ -17,10 +17,7 @@ namespace DataAccess
 
 			PassWord = DBDecode(PassWord);
            
-			string connStr;
-
-			connStr = "Data Source="+Server+";Initial Catalog="+DataSoure+";Persist Security Info=True;User ID="+UserID+";Password="+PassWord+ ";";
-			return connStr;
+			return "Data Source="+Server+";Initial Catalog="+DataSoure+";Persist Security Info=True;User ID="+UserID+";Password="+PassWord+ ";";
 		}
 
 		private static string DBEncode(string strPlain) //加密

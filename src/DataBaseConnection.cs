@@ -48,9 +48,7 @@ namespace DataAccess
                     return null;
                 }
 
-                SqlConnection conn = new SqlConnection(connString);
-
-                return conn;
+                return new SqlConnection(connString);
             }
         }
     }
