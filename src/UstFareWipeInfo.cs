@@ -89,7 +89,7 @@ namespace DataAccess
             // them.
             string cmdText = "DELETE Ust_FareWipeInfo WHERE WInfoID=@WInfoID";
             SqlParameter sqlParam = new SqlParameter("@WInfoID", winfoID);
-            SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString, CommandType.Text, cmdText, new SqlParameter[] { sqlParam });
+            SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString, CommandType.Text, cmdText, sqlParam);
         }
 
 
@@ -490,7 +490,7 @@ namespace DataAccess
             SqlParameter sqlParam = new SqlParameter("@ProjectID", projectID);
             // Runs p_StaFareWipeSumPay for one project. No result is read back, so any totals
             // exist only where the procedure writes them.
-            SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString,"p_StaFareWipeSumPay",new object[]{sqlParam});
+            SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString, "p_StaFareWipeSumPay", sqlParam);
         }
 
 
@@ -502,7 +502,7 @@ namespace DataAccess
             SqlParameter sqlParam = new SqlParameter("@ProjectID", projectID);
             // Same pattern for the remote totals. The procedure's effect is the only output, and
             // the affected-row count is discarded.
-            SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString, "p_StaRemoteWipeSumPay", new object[] { sqlParam });
+            SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString, "p_StaRemoteWipeSumPay", sqlParam);
         }
 
 

@@ -229,7 +229,7 @@ namespace DataAccess
 
             int i = SQLHelper.ExecuteNonQuery(DataBaseConnection.ConnectionString, CommandType.Text, strSql, param);
             // False means no row had this ProjectID.
-            return i > 0 ? true : false;
+            return i > 0;
         }
 
 
